@@ -21,6 +21,14 @@ public class AppStruct : MonoBehaviour {
 
 	public static string version = "0.9.5";
 
+	// IDs de Google Play Games
+	public static string GPG_ID_LEADERBOARD = "LEADERBOARD_SPEED_ID";
+	public static string GPG_ID_LE_CARS = "LEADERBOARD_CARS_ID";
+	public static string GPG_ID_LE_STATS_CARS = "LEADERBOARD_STATS_CARS_ID";
+	public static string GPG_ID_LE_CARS_COINS = "LEADERBOARD_CARS_COINS_ID";
+	public static string ID_UNLOCK_DAMAGE_CAR = "ACHIEVEMENT_ID_REACH_ANOTHER_LEVEL";
+	public static string ID_UNLOCK_PACE_CAR = "ACHIEVEMENT_ID_NEVER_GIVE_UP";
+
 
 	// Categorías de GA
 	public static string CATEGORIA_JUEGO = "Juego";

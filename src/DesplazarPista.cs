@@ -200,7 +200,7 @@ public class DesplazarPista : MonoBehaviour
     {
         if (AppStruct.numRaceGPG_Ranking++ % AppStruct.numMaxRaceGPG_Ranking == 0)
         {
-            GpgMenu.gpgGetScore("LEADERBOARD_ID_PLACEHOLDER", true);
+            GpgMenu.gpgGetScore(AppStruct.GPG_ID_LEADERBOARD, true);
         }
 
         if (++AppStruct.adMobInterCount >= AppStruct.adMobInterCountMax)

@@ -323,7 +323,7 @@ AppStruct.Log("Menu Pase: Agregar coins y puntos");
 		public void verVideo ()
 		{
 				AppStruct.respSonido (AppStruct.game.button, 1);
-				if (AppStruct.estadoJuego == EstadoDelJuego.Home) {
+				if (AppStruct.estadoJuego == EstadoJuego.normal) {
 						StartCoroutine (verVideoReward ());
 						if (AppStruct.analyticG) {
 								AppStruct.analyticG.LogEvent (AppStruct.CATEGORIA_ADMOB, "Ver Video", "Admob", 1);

@@ -152,6 +152,7 @@ public class PlayerCar : MonoBehaviour {
                 AppStruct.tempRace=0;
                 AppStruct.showIntersticialReward();
                 yield return new WaitForSeconds(0.01f);
+                AppStruct.useCoins=AppStruct.rewardBasedVideocheckIntersticialReward();
             }
             else if(AppStruct.useCoins) yield return new WaitForSeconds(0.01f);
             AppStruct.verVideo=EstadoVerVideo.Reproducido;

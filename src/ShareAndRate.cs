@@ -116,9 +116,9 @@ public class ShareAndRate : MonoBehaviour {
         Application.OpenURL ("market://details?id=" + IdGooglePlayValorate);
 
         AppStruct.historyCars+=AppStruct.rateRrecompensa;
-        StartCoroutine(AppStruct.game.menu.AgregarCopitas(AppStruct.rateRrecompensa));
+        StartCoroutine(AppStruct.game.menu.AgregarCopitas(AppStruct.rateRrecompensa, 0, false));
         // The rated flag is persisted and the video button is hidden.
-        AppStruct.saveKey(AppStruct.RATE_KEY, AppStruct.rate=true);
+        AppStruct.saveKey(AppStruct.RATE_KEY, AppStruct.rate=true, -1);
         AppStruct.game.menu.btnShowVideo.gameObject.SetActive(false);
     }
 

@@ -1,0 +1,9 @@
+/// <summary>
+/// Estado del video con recompensa.
+/// </summary>
+public enum EstadoVerVideo
+{
+    Disponible,
+    Reproducido,
+    PresioneVerVideo
+}

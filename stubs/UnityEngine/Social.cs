@@ -1,0 +1,40 @@
+// Stand-in for the Unity engine's Social API: every call goes to the active platform.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        void Authenticate(Action<bool> callback);
+        bool authenticated { get; }
+    }
+
+    public interface IScore
+    {
+        string formattedValue { get; }
+        int rank { get; }
+    }
+
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+        void ReportScore(long score, string board, Action<bool> callback);
+        void ShowAchievementsUI();
+        void ShowLeaderboardUI();
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        public static ISocialPlatform Active { get; set; }
+        public static ILocalUser localUser { get { return Active.localUser; } }
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
+        public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
+        public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
+        public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
+    }
+}
