@@ -65,6 +65,13 @@ public class Juego : IDisposable
         for (float t = 0; t < segundos; t += 0.02f) Engine.Step(0.02f);
     }
 
+    /// <summary>Steps frames until the condition holds, for at most the given seconds.</summary>
+    public bool Hasta(Func<bool> condicion, float segundos)
+    {
+        for (float t = 0; t < segundos && !condicion(); t += 0.02f) Engine.Step(0.02f);
+        return condicion();
+    }
+
     public void Tocar(params string[] comandos)
     {
         foreach (string c in comandos) Esperar(Comandos.Ejecutar(c) + 0.04f);
