@@ -17,7 +17,7 @@ public class ShareAndRate : MonoBehaviour {
 
     public void shareScreenShot() {
         AppStruct.respSonido(AppStruct.game.button);
-        // The Android link is always used here, and screenShareLink is set only by this method.
+        // The Android link is always used.
         screenShareLink=screenShareLinkAndroid;
 
         AppStruct.Log("Valor Link Share "+screenShareLink);
@@ -86,6 +86,7 @@ public class ShareAndRate : MonoBehaviour {
     }
         
 	public void OnAndroidTextSharingClick() {
+		screenShareLink=screenShareLinkAndroid;
 		StartCoroutine (ShareAndroidText ());
 	}
 

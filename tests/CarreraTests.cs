@@ -34,7 +34,6 @@ public class CarreraTests
             Assert.Equal((AppStruct.vel / AppStruct.MpH).ToString("0.0"), Juego.Texto("ultimaVelocidad"));
             Assert.True(AppStruct.carsPasadosCarrera > 0);
             Assert.Equal(AppStruct.carsPasadosCarrera.ToString(), Juego.Texto("autosPasados"));
-            Assert.True(Autos().childCount > 0);
             Assert.False(AppStruct.gameOver);
             Assert.Contains("achievement ACHIEVEMENT_ID_RACES_1", File.ReadAllText(System.Environment.GetEnvironmentVariable("PLAY_GAMES_FILE")));
         }

@@ -55,6 +55,8 @@ public class Juego : IDisposable
             par.Key.SetValue(null, v);
         }
         AppStruct.lenguaje = Application.systemLanguage;
+        // The same draws each run, so that a race goes the same way every time.
+        typeof(UnityEngine.Random).GetField("azar", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(7));
         Escenas.Registrar();
         SceneManager.LoadScene("F1_Splash");
         Esperar(alHome ? 5 : 0.1f);
