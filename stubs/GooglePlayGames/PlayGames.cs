@@ -106,8 +106,9 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI(string leaderboardId)
         {
-            foreach (var l in Leer().Where(l => l[0] == "score" && (leaderboardId == null || l[1] == leaderboardId)))
-                Console.WriteLine("Play Games tabla " + l[1] + ": #1 " + Environment.UserName + " " + l[2]);
+            var tablas = Leer().Where(l => l[0] == "score" && (leaderboardId == null || l[1] == leaderboardId)).ToList();
+            foreach (var l in tablas) Console.WriteLine("Play Games tabla " + l[1] + ": #1 " + Environment.UserName + " " + l[2]);
+            if (tablas.Count == 0) Console.WriteLine("Play Games tabla " + (leaderboardId ?? "") + ": sin puntajes");
         }
 
         class Puntaje : IScore
