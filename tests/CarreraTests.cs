@@ -27,7 +27,10 @@ public class CarreraTests
     {
         using (var juego = new Juego())
         {
+            int antes = juego.Salida.Length;
             juego.Tocar("play", "wait 20");
+            Assert.Contains("Anuncio: banner ADMOB_BANNER_ID oculto", juego.Salida.Substring(antes));
+            Assert.DoesNotContain("mostrado", juego.Salida.Substring(antes));
             Assert.Equal(1, AppStruct.historyRace);
             Assert.True(Juego.Objeto("speedHud").activeSelf);
             Assert.True(AppStruct.vel > 170);
