@@ -70,21 +70,22 @@ namespace GooglePlayGames
 
         public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
         {
-            var lineas = Leer();
-            var linea = Buscar(lineas, "steps", achievementID);
-            if (linea == null) lineas.Add(new[] { "steps", achievementID, steps.ToString() });
-            else linea[2] = (long.Parse(linea[2]) + steps).ToString();
-            Escribir(lineas);
-            Engine.Later(() => callback(true));
+            Anotar("steps", achievementID, steps, (guardado, nuevo) => guardado + nuevo, callback);
         }
 
         /// <summary>A board keeps the player's best score.</summary>
         public void ReportScore(long score, string board, Action<bool> callback)
         {
+            Anotar("score", board, score, Math.Max, callback);
+        }
+
+        // Adds the line, or combines the new value with the stored one; the answer comes later.
+        static void Anotar(string tipo, string id, long valor, Func<long, long, long> combinar, Action<bool> callback)
+        {
             var lineas = Leer();
-            var linea = Buscar(lineas, "score", board);
-            if (linea == null) lineas.Add(new[] { "score", board, score.ToString() });
-            else if (score > long.Parse(linea[2])) linea[2] = score.ToString();
+            var linea = Buscar(lineas, tipo, id);
+            if (linea == null) lineas.Add(new[] { tipo, id, valor.ToString() });
+            else linea[2] = combinar(long.Parse(linea[2]), valor).ToString();
             Escribir(lineas);
             Engine.Later(() => callback(true));
         }

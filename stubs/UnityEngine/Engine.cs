@@ -70,7 +70,6 @@ namespace UnityEngine
         /// <summary>Runs one frame of the given real duration.</summary>
         public static void Step(float dt)
         {
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             tiempo += Time.deltaTime;
             teclas = teclasPendientes;

@@ -26,7 +26,6 @@ namespace UnityEngine
         }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Vector2
@@ -75,7 +74,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, unscaledDeltaTime;
+        public static float deltaTime;
         public static float timeScale = 1f;
     }
 
