@@ -660,7 +660,7 @@ public class AppStruct : MonoBehaviour {
 		
 		if(c_on) 
 		{   
-			AppStruct.game.menu.gpgsetCarsStat();
+			GpgMenu.gpgPostStatsCars(AppStruct.stringToLong());
 		}
 		
 		

@@ -47,7 +47,7 @@ public class Cars : MonoBehaviour
             vel2 = AppStruct.vel * AppStruct.exp * UnityEngine.Random.Range(AppStruct.velMinEnemigo, AppStruct.velMaximaEnemigo);
 		
         StartCoroutine(controlAuto());
-        StartCoroutine(cambiarVel());       
+        StartCoroutine("cambiarVel");       
     }
 
     private void Update()
@@ -82,7 +82,7 @@ public class Cars : MonoBehaviour
     /*Le indica a los carros que no cambien de velocidad. Cuando entra en modo nitro ------------------------------------------------------------------------------------------------------------------------*/
     public void noCambiarVel()
     {
-        StopAllCoroutines();        
+        StopCoroutine("cambiarVel");        
     }
 
     public int getNumero()
@@ -96,7 +96,7 @@ public class Cars : MonoBehaviour
 
     public void setDestroy(bool valor)
     {
-        destroy = false;
+        destroy = valor;
     }
 
     public void noPasar()

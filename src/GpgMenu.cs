@@ -206,9 +206,9 @@ public class GpgMenu : MonoBehaviour {
             {
                 if (!updateRanking) {
                     
-                    AppStruct.besVelGPG = float.Parse(data.PlayerScore.formattedValue);
-                    AppStruct.rankGPG = data.PlayerScore.rank;
-                    AppStruct.Log("Tu posicion en el ranking global es: "+data.PlayerScore.rank+" en Game"+AppStruct.rankGPG);
+                    AppStruct.besVelGPG = data.PlayerScore == null ? 0 : float.Parse(data.PlayerScore.formattedValue);
+                    AppStruct.rankGPG = data.PlayerScore == null ? 0 : data.PlayerScore.rank;
+                    AppStruct.Log("Tu posicion en el ranking global es: "+AppStruct.rankGPG+" en Game"+AppStruct.rankGPG);
                     AppStruct.Log("Valor actual de Vel en GPG: " + AppStruct.besVelGPG+"Valor final"+ (AppStruct.besVelGPG / 10f) + " valor del GAME: " + AppStruct.bestVel);
                
                     AppStruct.besVelGPG /= 10; 
@@ -227,9 +227,9 @@ public class GpgMenu : MonoBehaviour {
                 }
                 else
                 {
-                    AppStruct.rankGPG = data.PlayerScore.rank;
+                    AppStruct.rankGPG = data.PlayerScore == null ? 0 : data.PlayerScore.rank;
                 }
-                AppStruct.game.ActualizarHome();
+                if (AppStruct.game) AppStruct.game.ActualizarHome();
             });
 
 
@@ -244,7 +244,7 @@ public class GpgMenu : MonoBehaviour {
 
             PlayGamesPlatform.Instance.LoadScores(AppStruct.GPG_ID_LE_STATS_CARS, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) =>
             {
-                AppStruct.CADENA = data.PlayerScore.formattedValue;
+                AppStruct.CADENA = (data.PlayerScore == null ? "" : data.PlayerScore.formattedValue).PadLeft(AppStruct.carsPlayerOn.Length, '0');
                 AppStruct.Log("Valor actual de Cars Stats en GPG: " + AppStruct.CADENA + "en GPG VERSION 1.6");
                 AppStruct.longToBool();
                
@@ -262,7 +262,7 @@ public class GpgMenu : MonoBehaviour {
 
             PlayGamesPlatform.Instance.LoadScores(AppStruct.GPG_ID_LE_CARS, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) =>
             {
-                AppStruct.historyAllCarsGPG = int.Parse(data.PlayerScore.formattedValue);
+                AppStruct.historyAllCarsGPG = int.Parse(data.PlayerScore == null ? "0" : data.PlayerScore.formattedValue, System.Globalization.NumberStyles.AllowThousands);
                 AppStruct.Log("Valor actual de CARS en GPG: " + AppStruct.historyAllCarsGPG + " Valor GAME: " + AppStruct.historyAllCars + "en GPG VERSION 1.6");
 
                 if(AppStruct.historyAllCarsGPG > 0)
@@ -293,7 +293,7 @@ public class GpgMenu : MonoBehaviour {
         {
             PlayGamesPlatform.Instance.LoadScores(AppStruct.GPG_ID_LE_CARS_COINS, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) =>
             {
-                    AppStruct.getCoisGPG(data.PlayerScore.formattedValue);                                    
+                    AppStruct.getCoisGPG(data.PlayerScore == null ? null : data.PlayerScore.formattedValue);                                    
                 AppStruct.Log("Valor actual de POS: " + AppStruct.Cars01_Pos + " COINS en GPG: " + AppStruct.historyCarsGPG + " Valor GAME: " + AppStruct.historyCars);
                 
             });

@@ -36,6 +36,7 @@ public class ShareAndRate : MonoBehaviour {
         AppStruct.Log("Capture la captura: "+screenImage);
 
         byte[] imageBytes = screenImage.EncodeToJPG();
+        Destroy(screenImage);
         AppStruct.Log("Pase Bytes");
         
         try {

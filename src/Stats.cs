@@ -19,6 +19,7 @@ public class Stats : MonoBehaviour {
     public void actualizarStatsCar(int CarSelect)
     {
         nameCar.text = AppStruct.nameCars[CarSelect];
+        StopAllCoroutines();
         // Only this first coroutine zeroes the bars, and all three step the same bars, so one tick
         // can add up to three 0.025 steps.
         StartCoroutine(actualizarStats(true, CarSelect));

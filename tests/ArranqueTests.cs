@@ -17,6 +17,8 @@ public class ArranqueTests
             Assert.Null(Juego.Objeto("LoadSplash"));
             Assert.Equal("1", juego.Guardado(AppStruct.SESSIONS_KEY));
             Assert.True(Social.localUser.authenticated);
+            // The sign-in answers arrive on the splash, where there is no home to refresh.
+            Assert.DoesNotContain("Exception", juego.Salida);
             Assert.NotNull(AppStruct.IAPManagerInstance);
             Assert.Contains("Analytics: sesión iniciada", juego.Salida);
             Assert.Contains("Analytics: evento Juego / Iniciar Juego / Inicio / 1", juego.Salida);

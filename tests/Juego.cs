@@ -1,5 +1,5 @@
 // Test helper: starts the game the way the example does, on fresh statics, with its own save
-// folder and Play Games file, and steps frames of 20 ms.
+// folder and Play Games file, keeps what it prints (errors too), and steps frames of 20 ms.
 using System;
 using System.IO;
 using System.Linq;
@@ -15,7 +15,7 @@ public class Juego : IDisposable
 {
     public readonly string carpeta = Path.Combine(Path.GetTempPath(), "juego-" + Guid.NewGuid().ToString("N"));
     readonly StringWriter salida = new StringWriter();
-    readonly TextWriter consola = Console.Out;
+    readonly TextWriter consola = Console.Out, errores = Console.Error;
 
     public Juego(string idioma = "en_US.UTF-8", bool alHome = true)
     {
@@ -23,6 +23,7 @@ public class Juego : IDisposable
         Environment.SetEnvironmentVariable("LANG", idioma);
         Environment.SetEnvironmentVariable("PLAY_GAMES_FILE", Path.Combine(carpeta, "playgames.txt"));
         Console.SetOut(salida);
+        Console.SetError(salida);
         Arrancar(alHome);
     }
 
@@ -102,6 +103,7 @@ public class Juego : IDisposable
     public void Dispose()
     {
         Console.SetOut(consola);
+        Console.SetError(errores);
         Time.timeScale = 1;
         try { Directory.Delete(carpeta, true); } catch (IOException) { }
     }

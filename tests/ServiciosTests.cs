@@ -85,6 +85,8 @@ public class ServiciosTests
     {
         using (var juego = new Juego())
         {
+            // With no cars on the board yet, the three first cars are posted at sign-in.
+            Assert.Contains("score LEADERBOARD_STATS_CARS_ID 1110000000000000", PlayGames());
             juego.Tocar("addcoins", "shop", "item 3", "buy", "close", "play", "wait 15", "crash", "wait 6");
             float mejor = float.Parse(AppStruct.bestVel.ToString("0.0"));
             int pasados = AppStruct.historyAllCars;
@@ -101,6 +103,11 @@ public class ServiciosTests
             juego.Arrancar(guardado: "otro");
             Assert.Contains("score LEADERBOARD_SPEED_ID 2995", PlayGames());
             Assert.Contains("score LEADERBOARD_CARS_ID 5000", PlayGames());
+
+            // The service formats a total past three digits with a thousands separator.
+            File.WriteAllText(Environment.GetEnvironmentVariable("PLAY_GAMES_FILE"), "score LEADERBOARD_CARS_ID " + 12345.ToString("N0"));
+            juego.Arrancar(guardado: "tercero");
+            Assert.Equal(12345, AppStruct.historyAllCars);
         }
     }
 

@@ -19,8 +19,10 @@ public class TiendaTests
             Assert.Equal("UNLOCK", Boton(0));
             Assert.Equal("1000", Boton(1));
             Assert.True(Juego.Objeto("barra_speed").GetComponent<Image>().fillAmount >= AppStruct.carsSpeed[3]);
-            juego.Tocar("item 1");
+            // Another car picked while the bars still fill: they fill to its values alone.
+            juego.Tocar("item 13", "item 1", "wait 1");
             Assert.Equal("Beagle", Juego.Texto("nameCar"));
+            Assert.True(Juego.Objeto("barra_speed").GetComponent<Image>().fillAmount < AppStruct.carsSpeed[1] + 0.1f);
             Assert.Equal("SELECT CAR", Boton(2));
             // The hidden cars stay locked until the sessions unlock them.
             juego.Tocar("item 14");

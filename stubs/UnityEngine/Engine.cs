@@ -18,6 +18,7 @@ namespace UnityEngine
         internal float hasta;
         internal bool terminada;
         internal int cuadro;
+        internal string nombre;
     }
 
     public class YieldInstruction { }
@@ -201,12 +202,12 @@ namespace UnityEngine
             corrutinas.Remove(c);
         }
 
-        internal static void DetenerCorrutinas(Object duenoOObjeto)
+        internal static void DetenerCorrutinas(Object duenoOObjeto, string nombre = null)
         {
             foreach (var c in corrutinas.ToList())
             {
                 bool suya = duenoOObjeto is GameObject go ? Dentro(c.dueno.transform, go.transform) : ReferenceEquals(c.dueno, duenoOObjeto);
-                if (suya) Terminar(c);
+                if (suya && (nombre == null || c.nombre == nombre)) Terminar(c);
             }
         }
 

@@ -180,8 +180,13 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string metodo)
         {
             var m = GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+            var c = StartCoroutine((IEnumerator)m.Invoke(this, null));
+            if (c != null) c.nombre = metodo;
+            return c;
         }
+
+        /// <summary>Stops the coroutines that this behaviour started by that method name.</summary>
+        public void StopCoroutine(string metodo) { Engine.DetenerCorrutinas(this, metodo); }
 
         public void StopAllCoroutines() { Engine.DetenerCorrutinas(this); }
     }
