@@ -520,7 +520,7 @@ public class AppStruct : MonoBehaviour {
 	
 		if(click){
 			if(MpH == 1){
-				MpH = MpH = 1.60934f;
+				MpH = 1.60934f;
 			}
 			else {
 				MpH = 1;
@@ -648,7 +648,7 @@ public class AppStruct : MonoBehaviour {
 			
 			if(!AppStruct.carsPlayerOn[i])
 			{
-				AppStruct.carsPlayerOn[i] = AppStruct.CADENA[i].ToString().CompareTo("1") == 0?true:false;
+				AppStruct.carsPlayerOn[i] = AppStruct.CADENA[i].ToString().CompareTo("1") == 0;
 				if(AppStruct.carsPlayerOn[i]){ on = true; }
 			}
 		}
@@ -685,8 +685,7 @@ public class AppStruct : MonoBehaviour {
     public static long setCoinsGPG()
     {
         Cars01_Pos = Cars01_Pos+1;//JUSTIFICACION PARA CUANDO SE CIERRAN Y ABREN LOS JUEGOS INTANTANEOS DE GOOGLE
-		long resp = long.Parse(Cars01_Pos.ToString()+(10000000+AppStruct.historyCars).ToString());
-        return resp; 
+		return long.Parse(Cars01_Pos.ToString()+(10000000+AppStruct.historyCars).ToString());
     }
 
 

@@ -315,7 +315,6 @@ public class Cars : MonoBehaviour
             posX = enemigo.transform.position.x;
             stepPOS = (speedPOS * Time.deltaTime * AppStruct.pasarAuto) * AppStruct.coeficienteVel;
             enemigo.transform.position = Vector3.MoveTowards(enemigo.transform.position, new Vector3(ubicacion.transform.position.x, enemigo.transform.position.y, enemigo.transform.position.z), stepPOS);
-            Vector3 targetDir = ubicacion.transform.position - enemigo.transform.position;
             Debug.DrawRay(enemigo.transform.position, newDir, Color.red);
 
             yield return new WaitForSeconds(0.02f);

@@ -225,7 +225,7 @@ public class DesplazarPista : MonoBehaviour
     {
        ultimaVelText.GetComponent<Animator>().enabled = true;
        yield return new WaitForSeconds(0.3f);
-       ultimaVelText.GetComponent<Text>().alignment = TextAnchor.MiddleLeft;
+       ultimaVelText.alignment = TextAnchor.MiddleLeft;
         yield return new WaitForSeconds(2);        
         flechitas.SetActive(false);
         while (true)

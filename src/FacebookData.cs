@@ -27,7 +27,7 @@ public class FacebookData : MonoBehaviour
 
     void Awake()
     {
-        if (userPic) userPic.GetComponent<Image>().enabled = false;
+        if (userPic) userPic.enabled = false;
         if (buttonShare) buttonShare.SetActive(false);
         if (buttonInvite) buttonInvite.SetActive(false);
         if (buttonLogOut) buttonLogOut.SetActive(false);
@@ -107,7 +107,7 @@ public class FacebookData : MonoBehaviour
             if ((FacebookManager.Instance.profileName != null) &&( FacebookManager.Instance.profilePicture !=  null)) {
                 userName.text = FacebookManager.Instance.profileName;
                 userPic.sprite = FacebookManager.Instance.profilePicture;
-                userPic.GetComponent<Image>().enabled = true;
+                userPic.enabled = true;
 
                 buttonInvite.SetActive(true);
                 buttonLogOut.SetActive(true);
@@ -197,7 +197,7 @@ public class FacebookData : MonoBehaviour
     public void FBLogOut()
     {
         FB.LogOut();
-        userPic.GetComponent<Image>().enabled = false;
+        userPic.enabled = false;
         userName.text = string.Empty;
 
         buttonInvite.SetActive(false);

@@ -92,8 +92,8 @@ public class GpgMenu : MonoBehaviour {
                             AppStruct.game.StartCoroutine(AppStruct.game.loadStringSShowBanner(false));
                         }
                         
-                        AppStruct.historyCars += (int)puntos;
-                        AppStruct.logrosCoins += (int)puntos;
+                        AppStruct.historyCars += puntos;
+                        AppStruct.logrosCoins += puntos;
                         AppStruct.numeroLogrosSuperados ++;
 
                         AppStruct.game.StartCoroutine(AppStruct.game.mostrarPremiosLogros(puntos));

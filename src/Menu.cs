@@ -182,8 +182,7 @@ AppStruct.Log("Menu Pase: Agregar coins y puntos");
 
 		public void actualizarShop (int index)
 		{
-				Text c;
-				coins.text = ((c = AppStruct.game.copitas).text = AppStruct.historyCars + "");
+				coins.text = (AppStruct.game.copitas.text = AppStruct.historyCars + "");
 	
 				if (shopPopUp.GetComponent<Image> ().sprite == null)
 						shopPopUp.GetComponent<Image> ().sprite = (Sprite)Resources.Load ("Shop/base_shop", typeof(Sprite));
@@ -426,8 +425,7 @@ AppStruct.Log("Menu Pase: Agregar coins y puntos");
 						btnShowVideo.transform.GetChild (1).gameObject.SetActive (true);
 						btnShowVideo.transform.GetChild (2).gameObject.SetActive (false);
 						btnShowVideo.GetComponent<Animator> ().runtimeAnimatorController = Resources.Load ("Animator/btnShowVideo") as RuntimeAnimatorController;
-						if (inicial)
-								btnShowVideo.fillAmount = 0;
+						btnShowVideo.fillAmount = 0;
 						btnShowVideo.gameObject.SetActive (true);
 				}
 				yield return new WaitForSeconds (0.005f);

@@ -131,7 +131,7 @@ public class PlayerCar : MonoBehaviour {
         // is negated when the 0..9 roll is below 5, so half the time.
         int orientacion=Random.Range(10, 25);
         if(Random.Range(0, 10)<5)orientacion=orientacion* -1;
-        if(car)car.transform.Rotate(0f,0f, orientacion, Space.Self);;
+        if(car)car.transform.Rotate(0f,0f, orientacion, Space.Self);
 
         orientacion=Random.Range(10, 25);
         if(Random.Range(0, 10)<5)orientacion=orientacion* -1;

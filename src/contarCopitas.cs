@@ -25,7 +25,7 @@ public class contarCopitas : MonoBehaviour
 				timer = 0.25f;
 				minTimer = 0.05f;
 				maxTimer = 0.25f;
-				incremento = (int)(recompenza / 50);
+				incremento = recompenza / 50;
 				saltarSonido = 2;
 
 				if (recompenza == 0) {
