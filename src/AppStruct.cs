@@ -342,7 +342,7 @@ public class AppStruct : MonoBehaviour {
     public static string RATE_KEY = "Rate";
 
     public static string UNLOCK_PACE_CAR_KEY = "unlockPaceCar";
-    public static string UNLOCK_DAMAGE_CAR_RATE_KEY = "unlockDamageCar";
+    public static string UNLOCK_DAMAGE_CAR_KEY = "unlockDamageCar";
 	// ================================================
 
 	public static void loadData(){
@@ -381,7 +381,7 @@ public class AppStruct : MonoBehaviour {
 
 
         //DESBLOQUEO DE CARROS OCULTOS OTORGADOS POR RECORDS
-        if ((unlockDamageCar = PlayerPrefs.GetInt(UNLOCK_DAMAGE_CAR_RATE_KEY, -1)) == 1) 
+        if ((unlockDamageCar = PlayerPrefs.GetInt(UNLOCK_DAMAGE_CAR_KEY, -1)) == 1) 
         { 
 			carsPlayerOn[indexSpecialDamagedCar] = true; 
 		}
@@ -422,12 +422,12 @@ public class AppStruct : MonoBehaviour {
 
         if(historySessions >= 15 && historySessions < 25)
         {
-			GpgMenu.gpgUnlockAchivement("ACHIEVEMENT_ID_REACH_ANOTHER_LEVEL", logrosPuntosOther);
+			GpgMenu.gpgUnlockAchivement(ID_UNLOCK_DAMAGE_CAR, logrosPuntosOther);
 
 
             if(unlockDamageCar != 1)
             {
-                saveKey(UNLOCK_DAMAGE_CAR_RATE_KEY, true, unlockDamageCar = 1);
+                saveKey(UNLOCK_DAMAGE_CAR_KEY, true, unlockDamageCar = 1);
 				AppStruct.carsPlayerOn[indexSpecialDamagedCar] = true;
 				savePlayerBuyCar(false);
             }
@@ -435,7 +435,7 @@ public class AppStruct : MonoBehaviour {
 
         if (historySessions >= 25 && historySessions < 35)
         {
-            GpgMenu.gpgUnlockAchivement("ACHIEVEMENT_ID_NEVER_GIVE_UP", logrosPuntosOther);   
+            GpgMenu.gpgUnlockAchivement(ID_UNLOCK_PACE_CAR, logrosPuntosOther);   
             //ACTIVO CAR SEECIAA PACE CAR
             if(unlockPaceCar != 1)
              {

@@ -308,7 +308,7 @@ public class GpgMenu : MonoBehaviour {
         {
             AppStruct.unlockDamageCar = PlayGamesPlatform.Instance.GetAchievement(AppStruct.ID_UNLOCK_DAMAGE_CAR).IsUnlocked ? 1 : 0;
             AppStruct.unlockPaceCar = PlayGamesPlatform.Instance.GetAchievement(AppStruct.ID_UNLOCK_PACE_CAR).IsUnlocked ? 1 : 0;
-            AppStruct.saveKey(AppStruct.UNLOCK_DAMAGE_CAR_RATE_KEY, true, AppStruct.unlockDamageCar);
+            AppStruct.saveKey(AppStruct.UNLOCK_DAMAGE_CAR_KEY, true, AppStruct.unlockDamageCar);
             AppStruct.saveKey(AppStruct.UNLOCK_PACE_CAR_KEY, true, AppStruct.unlockPaceCar);
             AppStruct.Log("Consulte estado UlockCars: Damage: " + AppStruct.unlockDamageCar + " Pace car:" + AppStruct.unlockPaceCar);
 

@@ -353,7 +353,7 @@ AppStruct.Log("Menu Pase: Agregar coins y puntos");
 				if (GpgMenu.gpgIsLog() == false) {
 						AppStruct.gpglogIn ();
 				}
-				GpgMenu.gpgShowLeaderboard ("LEADERBOARD_SPEED_ID");
+				GpgMenu.gpgShowLeaderboard (AppStruct.GPG_ID_LEADERBOARD);
 
 				if (AppStruct.analyticG) {
 						AppStruct.analyticG.LogEvent (AppStruct.CATEGORIA_SOCIAL, "Ver Ranking-Google Play Games", "Google Play Games", 1);
@@ -366,7 +366,7 @@ AppStruct.Log("Menu Pase: Agregar coins y puntos");
 				if (GpgMenu.gpgIsLog() == false) {
 						AppStruct.gpglogIn ();
 				}
-				GpgMenu.gpgShowLeaderboard ("LEADERBOARD_CARS_ID");
+				GpgMenu.gpgShowLeaderboard (AppStruct.GPG_ID_LE_CARS);
 				if (AppStruct.analyticG) {
 						AppStruct.analyticG.LogEvent (AppStruct.CATEGORIA_SOCIAL, "Ver Autos Superados-Google Play Games", "Google Play Games", 1);
 				}
